@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class OpenURL : MonoBehaviour {
+	public void OpenBrowserSupport() {
+		Application.OpenURL("https://studio.example/support/");
+	}
+}

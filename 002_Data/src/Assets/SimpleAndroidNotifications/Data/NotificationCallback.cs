@@ -1,0 +1,8 @@
+namespace Assets.SimpleAndroidNotifications.Data
+{
+    public class NotificationCallback
+    {
+        public int Id;
+        public string Data;
+    }
+}

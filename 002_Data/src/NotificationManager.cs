@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+using Assets.SimpleAndroidNotifications;
+using Assets.SimpleAndroidNotifications.Enums;
+
+public static class NotificationManager {
+    public static void Initialize () {
+    }
+
+    public static void CancelAll () {
+        Assets.SimpleAndroidNotifications.NotificationManager.CancelAll ();
+    }
+    public static void Send (float delay, string title, string message, string action) {
+        Assets.SimpleAndroidNotifications.NotificationManager.SendWithAppIcon (TimeSpan.FromSeconds (delay), title, message, new Color (1, 1, 1), NotificationIcon.Microtap, false);
+    }
+}
