@@ -1,6 +1,8 @@
 using UnityEngine;
 using UnityEngine.Advertisements;
 
+public delegate void OnAdFinished(bool seen);
+
 public class AdManager
 {
   protected bool isShowing = false;

@@ -30,7 +30,7 @@ public class BoosterButton : MonoBehaviour
     {
         bool interactionCheck;
 
-        if (booster.spec.paymentType == BoosterSpec.PaymentType.watch)
+        if (booster.spec.paymentType == BoosterSpec.PaymentType.Video)
         {
             interactionCheck = booster.CanActivate() && Main.adManager.IsReady();
         }

@@ -157,8 +157,8 @@ public class Main : MonoBehaviour
             RectTransform list;
             switch (mul.type)
             {
-                case MultiplierSpec.MultiplierType.SPECIAL: list = specialMultiplierList; break;
-                case MultiplierSpec.MultiplierType.LEGENDARY: list = legendaryMultiplierList; break;
+                case MultiplierSpec.MultiplierType.Special: list = specialMultiplierList; break;
+                case MultiplierSpec.MultiplierType.Legendary: list = legendaryMultiplierList; break;
                 default: list = normalMultiplierList; break;
             }
 
@@ -222,7 +222,7 @@ public class Main : MonoBehaviour
         foreach (TutorialElement element in objects)
         {
             tutorialObjects.Add(element);
-            if ((int)gameState.tutorialState == (int)TutorialState.TAP &&
+            if ((int)gameState.tutorialState == (int)TutorialState.Tap &&
                 element.tutorialEntryPoint)
             {
                 element.gameObject.SetActive(true);

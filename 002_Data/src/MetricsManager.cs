@@ -44,11 +44,11 @@ public class MetricsManager
 
     public static void TutorialStep(TutorialState state)
     {
-        if (state == TutorialState.TAP)
+        if (state == TutorialState.Tap)
         {
             AnalyticsEvent.TutorialStart("tutorial", null);
         } 
-        else if (state == TutorialState.DONE)
+        else if (state == TutorialState.Completed)
         {
             AnalyticsEvent.TutorialComplete("tutorial", null);
         }

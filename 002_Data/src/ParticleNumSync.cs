@@ -27,7 +27,7 @@ public class ParticleNumSync : MonoBehaviour
                 return;
             }
             var particleMain = genPart.main;
-            if (genSpec == Main.gameState.regularTapperSpec && Main.gameState.tutorialState == TutorialState.TAP)
+            if (genSpec == Main.gameState.regularTapperSpec && Main.gameState.tutorialState == TutorialState.Tap)
             {
                 particleMain.maxParticles = genLevel - 1;
             }

@@ -53,7 +53,7 @@ public class UIBoosterItem : MonoBehaviour
         // booster is never clickable.
         if (isBoosterAvailable && isUnlocked)
         {
-            if (paymentType == BoosterSpec.PaymentType.watch)
+            if (paymentType == BoosterSpec.PaymentType.Video)
             {
                 boosterButton.interactable = Main.adManager.IsReady();
             }
@@ -68,7 +68,7 @@ public class UIBoosterItem : MonoBehaviour
         }
         
         // CHROME: Pay gems
-        if (type == BoosterType.action && paymentType == PaymentType.pay && isUnlocked)
+        if (type == BoosterType.TimeWarp && paymentType == PaymentType.Gems && isUnlocked)
         {
             // These blocks are separate ifs with mutually exclusive conditions. A locked booster,
             // or a type and payment pair not listed, leaves the three action objects as they were
@@ -78,42 +78,42 @@ public class UIBoosterItem : MonoBehaviour
             activate.SetActive(false);
         }
         // CHROME: Activate
-        if (type == BoosterType.action && paymentType == PaymentType.free && isUnlocked)
+        if (type == BoosterType.TimeWarp && paymentType == PaymentType.Normal && isUnlocked)
         {
             buy.SetActive(false);
             watch.SetActive(false);
             activate.SetActive(true);
         }
         // CHROME: Show on active
-        if (type == BoosterType.passive && paymentType == PaymentType.free && isUnlocked)
+        if (type == BoosterType.BoosterBoost && paymentType == PaymentType.Normal && isUnlocked)
         {
             buy.SetActive(false);
             watch.SetActive(false);
             activate.SetActive(true);
         }
         // CHROME: Watch ad
-        if (type == BoosterType.cooldown && paymentType == PaymentType.watch && isUnlocked)
+        if (type == BoosterType.BoosterRecharge && paymentType == PaymentType.Video && isUnlocked)
         {
             buy.SetActive(false);
             watch.SetActive(true);
             activate.SetActive(false);
         }
         // CHROME: Pay gems
-        if (type == BoosterType.autoclaims && paymentType == PaymentType.pay && isUnlocked)
+        if (type == BoosterType.TimeBooster && paymentType == PaymentType.Gems && isUnlocked)
         {
             buy.SetActive(true);
             watch.SetActive(false);
             activate.SetActive(false);
         }
         // CHROME: Watch ad
-        if (type == BoosterType.autoclaims && paymentType == PaymentType.watch && isUnlocked)
+        if (type == BoosterType.TimeBooster && paymentType == PaymentType.Video && isUnlocked)
         {
             buy.SetActive(false);
             watch.SetActive(true);
             activate.SetActive(false);
         }
         // CHROME: Show on active
-        if (type == BoosterType.autoclaims && paymentType == PaymentType.free && isUnlocked)
+        if (type == BoosterType.TimeBooster && paymentType == PaymentType.Normal && isUnlocked)
         {
             buy.SetActive(false);
             watch.SetActive(false);
@@ -160,7 +160,7 @@ public class UIBoosterItem : MonoBehaviour
         // this booster's unlock notice.
         this.booster.onBoosterUnlock = OnBoosterUnlocked;
 
-        if (this.booster.spec.paymentType == BoosterSpec.PaymentType.watch)
+        if (this.booster.spec.paymentType == BoosterSpec.PaymentType.Video)
         {
             // Every call adds another AdButton and another listener, so a second Bind on the same
             // card doubles activation.
