@@ -11,7 +11,14 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        public string name { get; set; } = "";
+        string objectName = "";
+
+        // A component's name is its GameObject's.
+        public string name
+        {
+            get => this is Component c && c.gameObject != null ? c.gameObject.name : objectName;
+            set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else objectName = value; }
+        }
 
         // As in Unity, a destroyed object compares equal to null and tests false.
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;

@@ -1,6 +1,6 @@
 // Stand-in for Unity's serializer: JsonUtility (Unity's field rules, handed on to
-// System.Text.Json), Resources.Load over the game data files in Resources/ (JSON: each asset by
-// name with its type and fields; asset fields hold another asset's name, GameObject fields a
+// System.Text.Json), Resources.Load over the game data files in Resources/ (JSON: assets by type,
+// each by name with its fields; asset fields hold another asset's name, GameObject fields a
 // prefab's), Resources.FindObjectsOfTypeAll, and the rule that serializable arrays, lists,
 // events and classes of created or loaded objects are never null.
 using System;
@@ -128,14 +128,15 @@ namespace UnityEngine
         static void LoadAll()
         {
             assets = new Dictionary<string, Object>();
-            var files = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources"), "*.json");
-            var entries = files.SelectMany(f => JsonNode.Parse(File.ReadAllText(f)).AsObject()).ToList();
+            // Each file: { "TypeName": { "assetName": { fields }, ... }, ... }
+            var entries = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources"), "*.json")
+                .SelectMany(f => JsonNode.Parse(File.ReadAllText(f)).AsObject())
+                .SelectMany(group => group.Value.AsObject().Select(asset => (type: group.Key, asset.Key, asset.Value))).ToList();
             Type[] types = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
                 .SelectMany(a => a.GetTypes()).Where(t => typeof(ScriptableObject).IsAssignableFrom(t)).ToArray();
             foreach (var entry in entries)
             {
-                string typeName = (string)entry.Value["type"];
-                Type type = types.FirstOrDefault(t => t.Name == typeName) ?? throw new TypeLoadException(typeName);
+                Type type = types.FirstOrDefault(t => t.Name == entry.type) ?? throw new TypeLoadException(entry.type);
                 ScriptableObject asset = ScriptableObject.CreateInstance(type);
                 asset.name = entry.Key;
                 assets[entry.Key] = asset;
