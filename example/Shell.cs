@@ -66,10 +66,13 @@ public static class Shell
         return t.parent == null ? name : Path(t.parent) + "/" + name;
     }
 
+    public static GameObject Find(string path) =>
+        Resources.FindObjectsOfTypeAll<Transform>().FirstOrDefault(t => Path(t) == path)?.gameObject;
+
     static T Find<T>(string path)
     {
-        Transform found = Resources.FindObjectsOfTypeAll<Transform>().FirstOrDefault(t => Path(t) == path);
-        if (found == null || !found.gameObject.activeInHierarchy) Console.WriteLine("Nothing shown at " + path);
+        GameObject found = Find(path);
+        if (found == null || !found.activeInHierarchy) Console.WriteLine("Nothing shown at " + path);
         else if (found.GetComponent<T>() == null) Console.WriteLine($"No {typeof(T).Name} at {path}");
         else return found.GetComponent<T>();
         return default;
@@ -123,6 +126,7 @@ public static class Shell
             if (c is Button button) Console.WriteLine($"{path}  [button{(button.interactable ? "" : ", not interactable")}]");
             if (c is Toggle toggle) Console.WriteLine($"{path}  [toggle {(toggle.isOn ? "on" : "off")}]");
             if (c is Slider slider) Console.WriteLine($"{path}  [slider {slider.value:0.00}]");
+            if (c is Image image && image.sprite) Console.WriteLine($"{path}  [image {image.sprite.name}]");
         }
         for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i));
     }
