@@ -270,8 +270,8 @@ namespace Cybevex.Clicker
 
         public double Simulate(float deltaTime, bool updateState = true, bool earn = true)
         {
-            double boosterIncome = CalculateBoosterIncome(deltaTime, updateState);
             double income = CalculateIncome(deltaTime, updateState);
+            double boosterIncome = CalculateBoosterIncome(deltaTime, updateState);
             income += boosterIncome;
 
             if (updateState) {
