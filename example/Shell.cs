@@ -22,12 +22,13 @@ public static class Shell
 
     public static void Quit() => Host.Send("OnApplicationQuit");
 
-    // Runs one command and then one frame; false once the command is quit.
+    // Runs one command and, when it did something, one frame; false once the command is quit.
     public static bool Run(string line)
     {
         string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return true;
         string argument = words.Length > 1 ? words[1].Trim() : "";
+        bool acted = true;
         try
         {
             switch (words[0])
@@ -37,15 +38,15 @@ public static class Shell
                 case "wait": Wait(double.Parse(argument)); return true;
                 case "pause": paused = true; Host.Send("OnApplicationPause", true); return true;
                 case "resume": paused = false; Host.Send("OnApplicationPause", false); break;
-                case "tap": Press("Canvas/TapArea"); break;
-                case "press": Press(argument); break;
-                case "toggle": Toggle(argument); break;
-                case "swipe": Swipe(argument); break;
+                case "tap": acted = Press("Canvas/TapArea"); break;
+                case "press": acted = Press(argument); break;
+                case "toggle": acted = Toggle(argument); break;
+                case "swipe": acted = Swipe(argument); break;
                 default: Console.WriteLine("Unknown command: " + words[0]); return true;
             }
         }
         catch (Exception e) { Console.WriteLine("Error: " + e); }
-        if (!paused) Host.Frame(FrameTime);
+        if (acted && !paused) Host.Frame(FrameTime);
         return true;
     }
 
@@ -78,35 +79,37 @@ public static class Shell
         return default;
     }
 
-    static void Press(string path)
+    static bool Press(string path)
     {
         Button button = Find<Button>(path);
-        if (button == null) return;
-        if (!button.interactable) { Console.WriteLine(path + " is not interactable"); return; }
+        if (button == null) return false;
+        if (!button.interactable) { Console.WriteLine(path + " is not interactable"); return false; }
         foreach (IPointerDownHandler handler in button.GetComponents<IPointerDownHandler>()) handler.OnPointerDown(new PointerEventData());
         button.onClick.Invoke();
+        return true;
     }
 
-    static void Toggle(string path)
+    static bool Toggle(string path)
     {
         Toggle toggle = Find<Toggle>(path);
-        if (toggle == null) return;
-        if (!toggle.interactable) Console.WriteLine(path + " is not interactable");
-        else toggle.isOn = !toggle.isOn;
+        if (toggle == null) return false;
+        if (!toggle.interactable) { Console.WriteLine(path + " is not interactable"); return false; }
+        toggle.isOn = !toggle.isOn;
+        return true;
     }
 
     // A drag from the middle of the screen half its height up or down, sent where a drag handler is.
-    static void Swipe(string argument)
+    static bool Swipe(string argument)
     {
         int space = argument.LastIndexOf(' ');
         Transform target = space < 0 ? null : Find<Transform>(argument.Substring(0, space));
-        if (target == null) return;
         while (target != null && target.GetComponent<IEndDragHandler>() == null) target = target.parent;
-        if (target == null) { Console.WriteLine("Nothing there takes a swipe"); return; }
+        if (target == null) { Console.WriteLine("Nothing there takes a swipe"); return false; }
         float distance = (argument.EndsWith("down") ? -1 : 1) * Screen.height / 2f;
         var data = new PointerEventData { pressPosition = new Vector2(0, 0), position = new Vector2(0, distance) };
         foreach (IBeginDragHandler handler in target.GetComponents<IBeginDragHandler>()) handler.OnBeginDrag(data);
         foreach (IEndDragHandler handler in target.GetComponents<IEndDragHandler>()) handler.OnEndDrag(data);
+        return true;
     }
 
     static void Show()
