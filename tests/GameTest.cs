@@ -25,7 +25,8 @@ public abstract class GameTest : IDisposable
         GameState.config = Scenes.config;
     }
 
-    public void Dispose() => File.Delete(PlayerPrefs.path);
+    // A test that never saved has no file (nor, on a new machine, its folder) to delete.
+    public void Dispose() { if (File.Exists(PlayerPrefs.path)) File.Delete(PlayerPrefs.path); }
 
     protected static GameState State => Main.gameState;
     protected static GameConfig Config => Scenes.config;
