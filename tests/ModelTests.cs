@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Cybevex.Clicker;
 using Xunit;
 
@@ -177,6 +178,10 @@ public class ModelTests : GameTest
         Assert.True(loaded.logEvents[Spec<Cybevex.Clicker.LogEventSpec>("tap-away")].unlocked);
         Assert.Equal((12.5, 3.0, TutorialState.Mutate), (loaded.currency, loaded.gems, loaded.tutorialState));
         Assert.Same(Spec<LevelSpec>("mouth"), loaded.currentLevelSpec);
+        Assert.Equal(loaded.multipliers.Values.Where(m => m.spec.benefits.Any(b => b.generatorSpecs.Contains(Spec<GeneratorSpec>("tapper")))),
+            loaded.GetGeneratorMultipliers(Spec<GeneratorSpec>("tapper")));
+        Assert.Equal(loaded.boosters.Values.Where(b => b.spec.generatorsAffected.Contains(Spec<GeneratorSpec>("auto-tapper-booster"))),
+            loaded.generatorBoosters[Spec<GeneratorSpec>("auto-tapper-booster")]);
         Assert.Throws<ArgumentNullException>(() => GameState.FromJson(null));
     }
 }

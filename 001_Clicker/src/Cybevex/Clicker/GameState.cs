@@ -151,6 +151,7 @@ namespace Cybevex.Clicker
                     }
                 }
             }
+            generatorBoosters.Clear();
             for (int i = 0; i < boosterSpecs.Length; i++) {
                 BoosterSpec boosteSpec = boosterSpecs[i];
                 foreach (GeneratorSpec generatorSpec in boosteSpec.generatorsAffected)
@@ -179,6 +180,8 @@ namespace Cybevex.Clicker
                     }
                 }
             }
+            generatorMultipliers.Clear();
+            boosterMultipliers.Clear();
             for (int i = 0; i < multiplierSpecs.Length; i++) {
                 MultiplierSpec spec = multiplierSpecs[i];
                 Multiplier multiplier = multipliers[spec];
