@@ -27,7 +27,7 @@ public class Main : MonoBehaviour
     public Image nonAnimBoosterIcon;
     public Color activeBooster;
     public Color inactiveBooster;
-    float checkEverySecond = 0f;
+    float boosterCheckTimer = 0f;
     public double earnedWhileAway = 0;
     public Text earnedWhileAwayText;
     public GameObject welcomeBackPopup;
@@ -40,7 +40,7 @@ public class Main : MonoBehaviour
     public double extraCash = 100000;
 
     List<BoosterButton> boosterButtons;
-    string configPath = "gameState.json";
+    string saveKey = "gameState.json";
 
     public GameObject[] popups;
 
@@ -241,9 +241,9 @@ public class Main : MonoBehaviour
             boosterButtons.Add(element);
         }
 
-        var canvasScaler = (Canvas)FindObjectOfType(typeof(Canvas));
+        var canvas = (Canvas)FindObjectOfType(typeof(Canvas));
         var eventSys = (UnityEngine.EventSystems.EventSystem)FindObjectOfType(typeof(UnityEngine.EventSystems.EventSystem));
-        eventSys.pixelDragThreshold = (int)(10 * canvasScaler.scaleFactor);
+        eventSys.pixelDragThreshold = (int)(10 * canvas.scaleFactor);
 
         OnGameOpen();
     }
@@ -263,8 +263,8 @@ public class Main : MonoBehaviour
         foreach (var item in tutorialObjects) item.DispatchEvents();
         foreach (var b in boosterButtons) b.UpdateActive();
 
-        checkEverySecond += Time.deltaTime;
-        if(checkEverySecond >= 0.5f)
+        boosterCheckTimer += Time.deltaTime;
+        if(boosterCheckTimer >= 0.5f)
         {
             if(gameState.BoosterIsActive()) {
                 boosterAnim.color = activeBooster;
@@ -275,7 +275,7 @@ public class Main : MonoBehaviour
                 boosterAnim.gameObject.GetComponent<Animation>().Stop();
                 nonAnimBoosterIcon.gameObject.SetActive(true);
             }
-            checkEverySecond = 0;
+            boosterCheckTimer = 0;
         }
     }
 
@@ -494,14 +494,14 @@ public class Main : MonoBehaviour
         Debug.Log("Main::Save");
         gameState.gameClosedTime = Utils.Now();
         string json = gameState.ToJson();
-        PlayerPrefs.SetString(configPath, json);
+        PlayerPrefs.SetString(saveKey, json);
     }
 
     public GameState Load()
     {
         Debug.Log("Main::Load");
         String json = null;
-        json = PlayerPrefs.GetString(configPath, null);
+        json = PlayerPrefs.GetString(saveKey, null);
         if (json != null) {
             Debug.Log(json);
         }

@@ -5,10 +5,10 @@ public class OnPress : MonoBehaviour, IPointerDownHandler
 {
     public void OnPointerDown(PointerEventData eventData)
     {
-        var aobj = Camera.main.transform.parent.GetComponent<Animation>();
-        if (aobj)
+        var cameraAnimation = Camera.main.transform.parent.GetComponent<Animation>();
+        if (cameraAnimation)
         {
-            aobj.Play();
+            cameraAnimation.Play();
         }
     }
 }

@@ -25,11 +25,10 @@ public class SwipeTracker : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 
     public void OnEndDrag(PointerEventData eventData)
     {        
-        Vector2 endPos = eventData.pressPosition; 
-        Vector2 startPos = eventData.position; 
-        // Despite the variable names, this is the release point minus the press point, so a
-        // negative y means the finger moved down.
-        Vector2 dragVec = startPos - endPos;
+        Vector2 pressPos = eventData.pressPosition; 
+        Vector2 releasePos = eventData.position; 
+        // The release point minus the press point, so a negative y means the finger moved down.
+        Vector2 dragVec = releasePos - pressPos;
         float dist = dragVec.magnitude;
 
         // The drag must be longer than screen height / 6.6 and more vertical than horizontal. For

@@ -65,12 +65,12 @@ public class TutorialElement : MonoBehaviour
     /// </summary>
     public bool Check()
     {
-        bool b = true;
+        bool fulfilled = true;
         foreach (LogRule logRule in unlockRules)
         {
-            bool b2 = logRule.Check(Main.gameState); 
-            b = b && b2;
+            bool ruleFulfilled = logRule.Check(Main.gameState); 
+            fulfilled = fulfilled && ruleFulfilled;
         }
-        return b;
+        return fulfilled;
     }
 }

@@ -107,9 +107,9 @@ namespace Cybevex.Clicker
 
             if(gameState.boosterMultipliers.ContainsKey(spec))
             {
-                foreach(Multiplier multipliers in gameState.boosterMultipliers[spec])
+                foreach(Multiplier multiplier in gameState.boosterMultipliers[spec])
                 {
-                    this.cooldownCounter *= multipliers.GetBoosterCooldownDivider(spec);
+                    this.cooldownCounter *= multiplier.GetBoosterCooldownDivider(spec);
                 }
                                         
             }                                
@@ -122,9 +122,9 @@ namespace Cybevex.Clicker
 
             if(gameState.boosterMultipliers.ContainsKey(spec))
             {
-                foreach(Multiplier multipliers in gameState.boosterMultipliers[spec])
+                foreach(Multiplier multiplier in gameState.boosterMultipliers[spec])
                 {
-                    this.activeCounter *= multipliers.GetBoosterDurationMultiplier(spec);
+                    this.activeCounter *= multiplier.GetBoosterDurationMultiplier(spec);
                 }
                                         
             }

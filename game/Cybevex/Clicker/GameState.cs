@@ -153,13 +153,13 @@ namespace Cybevex.Clicker
             }
             generatorBoosters.Clear();
             for (int i = 0; i < boosterSpecs.Length; i++) {
-                BoosterSpec boosteSpec = boosterSpecs[i];
-                foreach (GeneratorSpec generatorSpec in boosteSpec.generatorsAffected)
+                BoosterSpec boosterSpec = boosterSpecs[i];
+                foreach (GeneratorSpec generatorSpec in boosterSpec.generatorsAffected)
                 {
                     if (!generatorBoosters.ContainsKey(generatorSpec)) {
                         generatorBoosters[generatorSpec] = new List<Booster>();
                     }
-                    generatorBoosters[generatorSpec].Add(boosters[boosteSpec]);
+                    generatorBoosters[generatorSpec].Add(boosters[boosterSpec]);
                 }
 
             }
