@@ -24,8 +24,7 @@ public class EnvironmentManager
         pns.Awake();
       }
 
-      GameObject instance = UnityEngine.Object.Instantiate<GameObject>(level.spec.environment);
-      this.currentLevelInstance = instance;
+      this.currentLevelInstance = UnityEngine.Object.Instantiate<GameObject>(level.spec.environment);
       this.gameState.currentLevelSpec = level.spec;
 
       RenderSettings.skybox = this.gameState.currentLevelSpec.lightingSpec.skybox;

@@ -222,7 +222,7 @@ public class Main : MonoBehaviour
         foreach (TutorialElement element in objects)
         {
             tutorialObjects.Add(element);
-            if ((int)gameState.tutorialState == (int)TutorialState.Tap &&
+            if (gameState.tutorialState == TutorialState.Tap &&
                 element.tutorialEntryPoint)
             {
                 element.gameObject.SetActive(true);
@@ -286,7 +286,7 @@ public class Main : MonoBehaviour
 
         if (level > 0) 
         {
-            float interval = 1f / (float)level;
+            float interval = 1f / level;
             if (autotapperTimer > interval) 
             {
                 Click(false);
@@ -439,8 +439,7 @@ public class Main : MonoBehaviour
             gameState.Click(1);
         }
 
-        ParticleSystem[] gensParticles = environmentManager.particleSystems;
-        foreach (ParticleSystem part in gensParticles)
+        foreach (ParticleSystem part in environmentManager.particleSystems)
         {
             if (part.subEmitters.enabled)
             {
@@ -500,8 +499,7 @@ public class Main : MonoBehaviour
     public GameState Load()
     {
         Debug.Log("Main::Load");
-        String json = null;
-        json = PlayerPrefs.GetString(saveKey, null);
+        String json = PlayerPrefs.GetString(saveKey, null);
         if (json != null) {
             Debug.Log(json);
         }

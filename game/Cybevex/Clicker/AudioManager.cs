@@ -17,7 +17,7 @@ namespace Cybevex.Clicker {
             foreach (AudioConfig.SFX sfx in System.Enum.GetValues(typeof(AudioConfig.SFX))) {
                 GameObject child = new GameObject(sfx.ToString());
                 child.transform.parent = gameObject.transform;
-                AudioSource source = child.AddComponent<AudioSource>() as AudioSource;
+                AudioSource source = child.AddComponent<AudioSource>();
                 source.clip = config.GetClip(sfx);
                 source.volume = config.GetVolume(sfx);
                 source.playOnAwake = false;

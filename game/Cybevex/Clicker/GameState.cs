@@ -274,8 +274,7 @@ namespace Cybevex.Clicker
         public double Simulate(float deltaTime, bool updateState = true, bool earn = true)
         {
             double income = CalculateIncome(deltaTime, updateState);
-            double boosterIncome = CalculateBoosterIncome(deltaTime, updateState);
-            income += boosterIncome;
+            income += CalculateBoosterIncome(deltaTime, updateState);
 
             if (updateState) {
                 if (earn)

@@ -219,8 +219,7 @@ namespace Cybevex.Clicker
         public double DoGenerate(double rate, float deltaTime, bool updateState = false)
         {
             if (!spec.useRate || rate == 0) {
-                double incomeUnornated = GetIncome(level) * deltaTime;
-                return incomeUnornated;
+                return GetIncome(level) * deltaTime;
             }
 
             double time = timeRemainder + deltaTime;
@@ -230,8 +229,7 @@ namespace Cybevex.Clicker
                 if (updateState && level > 0) {
                     timeRemainder = time - timeUsed;
                 }
-                double income = GetIncome(level) * (timeUsed / rate);
-                return income;
+                return GetIncome(level) * (timeUsed / rate);
             } else {
                 if (updateState && level > 0) {
                     timeRemainder += deltaTime;
