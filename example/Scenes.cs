@@ -15,7 +15,7 @@ public static class Scenes
 
     static readonly string[] environments = { "SkinEnv", "MouthEnv", "LungEnv" };
     static readonly string[] particles = { "tapper", "poxasaur", "amoeba", "plague" };
-    static readonly Color white = new Color(1, 1, 1), grey = new Color(0.5f, 0.5f, 0.5f);
+    static readonly Color grey = new Color(0.5f, 0.5f, 0.5f);
 
     // Builds the prefabs, loads the game data and registers the scenes; Host.LoadScene starts one.
     public static void Register()
@@ -315,7 +315,7 @@ public static class Scenes
             Add<SwipeTracker>(button.gameObject).tabManager = tabs;
             var label = Add<TextColor>(Label("Label", button.transform, panel.name).gameObject);
             label.target = panel;
-            label.activeColor = white;
+            label.activeColor = Color.white;
             label.inactiveColor = grey;
             var newIcon = Label("New", button.transform, "new!", false);
             return Add<Image>(newIcon.gameObject);

@@ -125,7 +125,7 @@ public static class Shell
         string path = Path(t);
         foreach (Component c in t.GetComponents<Component>())
         {
-            if (c is Text text) Console.WriteLine($"{path}  \"{text.text}\"" + (text.color.Equals(new Color(1, 1, 1)) ? "" : $" {text.color}"));
+            if (c is Text text) Console.WriteLine($"{path}  \"{text.text}\"" + (text.color.Equals(Color.white) ? "" : $" {text.color}"));
             if (c is Button button) Console.WriteLine($"{path}  [button{(button.interactable ? "" : ", not interactable")}]");
             if (c is Toggle toggle) Console.WriteLine($"{path}  [toggle {(toggle.isOn ? "on" : "off")}]");
             if (c is Slider slider) Console.WriteLine($"{path}  [slider {slider.value:0.00}]");

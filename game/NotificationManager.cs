@@ -11,6 +11,6 @@ public static class NotificationManager {
         Assets.SimpleAndroidNotifications.NotificationManager.CancelAll ();
     }
     public static void Send (float delay, string title, string message, string action) {
-        Assets.SimpleAndroidNotifications.NotificationManager.SendWithAppIcon (TimeSpan.FromSeconds (delay), title, message, new Color (1, 1, 1), NotificationIcon.Microtap, false);
+        Assets.SimpleAndroidNotifications.NotificationManager.SendWithAppIcon (TimeSpan.FromSeconds (delay), title, message, Color.white, NotificationIcon.Microtap, false);
     }
 }

@@ -82,7 +82,7 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
-        public Color color = new Color(1, 1, 1);
+        public Color color = Color.white;
     }
 
     public class Text : Graphic
