@@ -66,7 +66,7 @@ namespace Cybevex.Clicker
                 switch (spec.type) {
                     case BoosterSpec.BoosterType.TimeBooster:
                         state = State.Active;
-                        this.activeCounter = GetBoosterDurationMultiplier();
+                        this.activeCounter = GetActiveCounter();
                         this.cooldownCounter = GetCoolDownCounter();
                         break;
                     case BoosterSpec.BoosterType.TimeWarp:
@@ -78,7 +78,7 @@ namespace Cybevex.Clicker
                                 gameState.Click((int)spec.clickIncomeMultiplier);
                                 break;
                             case BoosterSpec.PaymentType.Gems:
-                                gameState.Simulate((float)GetBoosterDurationMultiplier(), earn: true);
+                                gameState.Simulate((float)GetActiveCounter(), earn: true);
                                 break;
                         }
                         break;
@@ -87,7 +87,7 @@ namespace Cybevex.Clicker
                     case BoosterSpec.BoosterType.BoosterRecharge:
                         foreach (Booster booster in gameState.boosters.Values) {
                             booster.state = State.NotActive;
-                            booster.activeCounter = booster.GetBoosterDurationMultiplier();
+                            booster.activeCounter = booster.GetActiveCounter();
                             booster.cooldownCounter = 0;
                         }
 
@@ -117,7 +117,7 @@ namespace Cybevex.Clicker
             return this.cooldownCounter;
         }
 
-        public double GetBoosterDurationMultiplier() {
+        public double GetActiveCounter() {
             this.activeCounter = spec.duration;
 
             if(gameState.boosterMultipliers.ContainsKey(spec))
@@ -189,7 +189,7 @@ namespace Cybevex.Clicker
                 else if (activeCounter <= -cooldownCounter) {
                     cachedState = State.NotActive;
                     cooldownCounter = GetCoolDownCounter();
-                    activeCounter = GetBoosterDurationMultiplier();
+                    activeCounter = GetActiveCounter();
                 }
 
                 if (isAutoTapperBooster) {
